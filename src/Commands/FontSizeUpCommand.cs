@@ -1,0 +1,43 @@
+/*
+ * Raises the stored article zoom by 0.1 per execution. It is enabled only while the view model's
+ * zoom is below 2.1 and a body is shown, and it re-raises CanExecuteChanged when WebBrowserBody
+ * changes.
+ */
+using WelneZa.Stores;
+using WelneZa.ViewModels;
+using System.ComponentModel;
+
+namespace WelneZa.Commands {
+  public class FontSizeUpCommand : CommandBase {
+    private readonly ArticleBrowserViewModel _articleBrowserViewModel;
+    private readonly SettingsStore _settingsStore;
+    private const double fontSizeMax = 2.1;
+    private const double fontSizeStep = 0.1;
+
+    public FontSizeUpCommand(ArticleBrowserViewModel articleBrowserViewModel, SettingsStore settingsStore) {
+      _articleBrowserViewModel = articleBrowserViewModel;
+      _settingsStore = settingsStore;
+      _articleBrowserViewModel.PropertyChanged += OnArticlePropertyChanged;
+    }
+
+    /// <summary>
+    /// Reads WebBrowserZoom on the view model, while Execute changes ArticleZoom in the settings
+    /// store. At 2.0 one more step is allowed; at 2.1 it is refused.
+    /// </summary>
+    public override bool CanExecute(object parameter) {
+      return _articleBrowserViewModel.WebBrowserZoom < fontSizeMax &&
+        !string.IsNullOrEmpty(_articleBrowserViewModel.WebBrowserBody) &&
+        base.CanExecute(parameter);
+    }
+
+    public override void Execute(object parameter) {
+      _settingsStore.ArticleZoom += fontSizeStep;
+    }
+
+    private void OnArticlePropertyChanged(object sender, PropertyChangedEventArgs e) {
+      if (e.PropertyName == nameof(ArticleBrowserViewModel.WebBrowserBody)) {
+        OnCanExecuteChanged();
+      }
+    }
+  }
+}

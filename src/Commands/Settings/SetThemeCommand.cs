@@ -1,0 +1,32 @@
+/*
+ * Applies a theme through the theme service when the parameter is a Themes.Theme value; any other
+ * parameter, null included, is ignored.
+ */
+using WelneZa.Services.Firebase;
+using WelneZa.Stores;
+using WelneZa.Util;
+
+namespace WelneZa.Commands.Settings
+{
+    public class SetThemeCommand : CommandBase
+    {
+        private readonly ThemeService _themeService;
+
+        public SetThemeCommand(ThemeService themeService)
+        {
+            _themeService = themeService;
+        }
+
+        public override void Execute(object parameter)
+        {
+            Themes.Theme theme;
+
+            if (parameter is Themes.Theme)
+                theme = (Themes.Theme)parameter;
+            else
+                return;
+
+            _themeService.ApplyTheme(theme);
+        }
+    }
+}

@@ -115,30 +115,4 @@ namespace WelneZa.Models
 
 		#endregion Methods
 	}
-
-	public class SpeechAnnouncement
-	{
-		public Sound Sound { get; set; }
-		public string Text { get; set; }
-		public bool IsVeryImportant { get; set; }
-
-		public SpeechAnnouncement()
-		{
-		}
-	}
-
-	public class Voice
-	{
-		public string DisplayName { get; set; }
-		public string Value { get; set; }
-
-		public override string ToString()
-		{
-			return DisplayName;
-		}
-
-		public Voice()
-		{
-		}
-	}
 }

@@ -63,72 +63,111 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to E-Kiosk.
+        /// </summary>
         public static string AppName {
             get {
                 return ResourceManager.GetString("AppName", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Choose the folder where the audio version of the articles will be saved:.
+        /// </summary>
         public static string AudioConverterLocation {
             get {
                 return ResourceManager.GetString("AudioConverterLocation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The conversion process requires 100 MB of free space in the menu windows folder containing the kiosk&apos;s executable files.
+        ///The more articles you are going to convert to audio, the more space you will need to expand when converting.
+        ///Consider setting the jaws download and menu sounds folders to a location other than the system drive.
+        ///If enough space is needed, try increasing the size of the windows binaries folder associated with the welneZa program, and then import the converter again..
+        /// </summary>
         public static string AudioConverterRequiredSpace {
             get {
                 return ResourceManager.GetString("AudioConverterRequiredSpace", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to [1 in {0}] {1}.
+        /// </summary>
         public static string AudioConverterTitleArticle {
             get {
                 return ResourceManager.GetString("AudioConverterTitleArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to [issue {0}]:  {1} n° {2}.
+        /// </summary>
         public static string AudioConverterTitlePaper {
             get {
                 return ResourceManager.GetString("AudioConverterTitlePaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to E-Kiosk - Audio converter.
+        /// </summary>
         public static string AudioConverterTitleWindow {
             get {
                 return ResourceManager.GetString("AudioConverterTitleWindow", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
         public static string ButtonCancel {
             get {
                 return ResourceManager.GetString("ButtonCancel", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
         public static string ButtonClose {
             get {
                 return ResourceManager.GetString("ButtonClose", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
         public static string ButtonCloseModal {
             get {
                 return ResourceManager.GetString("ButtonCloseModal", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Copy article to clipboard.
+        /// </summary>
         public static string ButtonCopyArticle {
             get {
                 return ResourceManager.GetString("ButtonCopyArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Get issue.
+        /// </summary>
         public static string ButtonFetchIssue {
             get {
                 return ResourceManager.GetString("ButtonFetchIssue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Hide password.
+        /// </summary>
         public static string ButtonHidePassword {
             get {
                 return ResourceManager.GetString("ButtonHidePassword", resourceCulture);
@@ -141,12 +180,18 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Next article (CTRL+Right).
+        /// </summary>
         public static string ButtonNextArticle {
             get {
                 return ResourceManager.GetString("ButtonNextArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Next section (Right).
+        /// </summary>
         public static string ButtonNextSection {
             get {
                 return ResourceManager.GetString("ButtonNextSection", resourceCulture);
@@ -159,12 +204,18 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Previous article (CTRL+Left).
+        /// </summary>
         public static string ButtonPreviousArticle {
             get {
                 return ResourceManager.GetString("ButtonPreviousArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Previous section (Left).
+        /// </summary>
         public static string ButtonPreviousSection {
             get {
                 return ResourceManager.GetString("ButtonPreviousSection", resourceCulture);
@@ -177,6 +228,9 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Update papers.
+        /// </summary>
         public static string ButtonRefreshPapers {
             get {
                 return ResourceManager.GetString("ButtonRefreshPapers", resourceCulture);
@@ -189,12 +243,18 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Save.
+        /// </summary>
         public static string ButtonSave {
             get {
                 return ResourceManager.GetString("ButtonSave", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to ***.
+        /// </summary>
         public static string ButtonShowPassword {
             get {
                 return ResourceManager.GetString("ButtonShowPassword", resourceCulture);
@@ -207,30 +267,45 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Read article (CTRL+ENTER).
+        /// </summary>
         public static string ButtonSpeakArticle {
             get {
                 return ResourceManager.GetString("ButtonSpeakArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Continue (CTRL+ENTER).
+        /// </summary>
         public static string ButtonSpeakArticleContinue {
             get {
                 return ResourceManager.GetString("ButtonSpeakArticleContinue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Pause (CTRL+ENTER).
+        /// </summary>
         public static string ButtonSpeakArticlePause {
             get {
                 return ResourceManager.GetString("ButtonSpeakArticlePause", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Submit login.
+        /// </summary>
         public static string ButtonSubmitLogin {
             get {
                 return ResourceManager.GetString("ButtonSubmitLogin", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Submit logout.
+        /// </summary>
         public static string ButtonSubmitLogout {
             get {
                 return ResourceManager.GetString("ButtonSubmitLogout", resourceCulture);
@@ -243,12 +318,18 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speak &quot;item $i downloaded.&quot; after download.
+        /// </summary>
         public static string CheckBoxMarkSpeech {
             get {
                 return ResourceManager.GetString("CheckBoxMarkSpeech", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Check if you want the E-Kiosk Qt tab to appear first in JAWS while the menu is browsed with the ALT+I key.
+        /// </summary>
         public static string CheckBoxSetKioskTabPosition {
             get {
                 return ResourceManager.GetString("CheckBoxSetKioskTabPosition", resourceCulture);
@@ -261,12 +342,18 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speak article on open.
+        /// </summary>
         public static string CheckBoxSpeakArticle {
             get {
                 return ResourceManager.GetString("CheckBoxSpeakArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speak articles summary on newspaper load.
+        /// </summary>
         public static string CheckBoxSpeechAnnouncements {
             get {
                 return ResourceManager.GetString("CheckBoxSpeechAnnouncements", resourceCulture);
@@ -279,492 +366,742 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to You are about to clear your favorite newspaper list. Proceed?.
+        /// </summary>
         public static string ConfirmClearAllFavorites {
             get {
                 return ResourceManager.GetString("ConfirmClearAllFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to You are about to clear all locally saved newspaper issues, all sections included. Proceed?.
+        /// </summary>
         public static string ConfirmClearAllLoadedPapers {
             get {
                 return ResourceManager.GetString("ConfirmClearAllLoadedPapers", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to You are about to delete the selected locally saved newspaper issue, all sections included. Proceed?.
+        /// </summary>
         public static string ConfirmDeleteSelectedLoadedPaper {
             get {
                 return ResourceManager.GetString("ConfirmDeleteSelectedLoadedPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Today.
+        /// </summary>
         public static string DateTimeToday {
             get {
                 return ResourceManager.GetString("DateTimeToday", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Yesterday.
+        /// </summary>
         public static string DateTimeYesterday {
             get {
                 return ResourceManager.GetString("DateTimeYesterday", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The selected voice is not available. Please try again later.
+        /// </summary>
         public static string ExceptionCouldNotAccessVoice {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotAccessVoice", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Could not copy article.
+        /// </summary>
         public static string ExceptionCouldNotCopyArticle {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotCopyArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Installation of any voice is not available on this computer. Installation aborted..
+        /// </summary>
         public static string ExceptionCouldNotInstallVoices {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotInstallVoices", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to load kiosk. Please make sure your Internet connection is active and try again.
+        ///If the error persists, please try again later, or contact our support personnel.
+        ///You can use the [ CTRL+SHIFT+H ] keyboard shortcut to go to the contacts section or to consult the frequently asked questions from anywhere in the menu..
+        /// </summary>
         public static string ExceptionCouldNotLoadKiosk {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotLoadKiosk", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to load the issue.  Please check your Internet connection and try again.
+        ///If the error persists, please try again later..
+        /// </summary>
         public static string ExceptionCouldNotLoadPaper {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotLoadPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to It was not possible to connect to the menu. Please check your email address and password.
+        ///If you are still experiencing difficulties, please check that your Internet connection is active..
+        /// </summary>
         public static string ExceptionCouldNotLogin {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotLogin", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to play article. Please try again later.
+        /// </summary>
         public static string ExceptionCouldNotSpeakArticle {
             get {
                 return ResourceManager.GetString("ExceptionCouldNotSpeakArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Destination directory already exists.
+        /// </summary>
         public static string ExceptionDirectoryAlreadyExists {
             get {
                 return ResourceManager.GetString("ExceptionDirectoryAlreadyExists", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Only one instance of this program is allowed..
+        /// </summary>
         public static string ExceptionWelneZaInstanceAlreadyExists {
             get {
                 return ResourceManager.GetString("ExceptionWelneZaInstanceAlreadyExists", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Sections could not be loaded. Please verify your Internet connection status and try again.
+        /// </summary>
         public static string ExceptionEmptyArticles {
             get {
                 return ResourceManager.GetString("ExceptionEmptyArticles", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Destination file already exists.
+        /// </summary>
         public static string ExceptionFileAlreadyExists {
             get {
                 return ResourceManager.GetString("ExceptionFileAlreadyExists", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to It was not possible to retrieve the issues corresponding to this newspaper. Please make sure you are connected to the internet, then try again..
+        /// </summary>
         public static string ExceptionHttpGetIssue {
             get {
                 return ResourceManager.GetString("ExceptionHttpGetIssue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to It was not possible to retrieve the newspapers. Please verify that you are connected to the internet, then try again..
+        /// </summary>
         public static string ExceptionHttpGetPapers {
             get {
                 return ResourceManager.GetString("ExceptionHttpGetPapers", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to login.
+        /// </summary>
         public static string ExceptionHttpLogin {
             get {
                 return ResourceManager.GetString("ExceptionHttpLogin", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Could not logout..
+        /// </summary>
         public static string ExceptionHttpLogout {
             get {
                 return ResourceManager.GetString("ExceptionHttpLogout", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Article not found.
+        /// </summary>
         public static string ExceptionMissingArticle {
             get {
                 return ResourceManager.GetString("ExceptionMissingArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Date not found.
+        /// </summary>
         public static string ExceptionMissingDate {
             get {
                 return ResourceManager.GetString("ExceptionMissingDate", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Issue not found.
+        /// </summary>
         public static string ExceptionMissingIssue {
             get {
                 return ResourceManager.GetString("ExceptionMissingIssue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Saved newspaper not found.
+        /// </summary>
         public static string ExceptionMissingLoadedIssue {
             get {
                 return ResourceManager.GetString("ExceptionMissingLoadedIssue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Newspaper not found.
+        /// </summary>
         public static string ExceptionMissingPaper {
             get {
                 return ResourceManager.GetString("ExceptionMissingPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to No Internet connection detected.
+        /// </summary>
         public static string ExceptionNoInternet {
             get {
                 return ResourceManager.GetString("ExceptionNoInternet", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to No voice has been selected.
+        /// </summary>
         public static string ExceptionNoVoiceSelected {
             get {
                 return ResourceManager.GetString("ExceptionNoVoiceSelected", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Microsoft Speech is not correctly configured. Please install it using the installer available on the menu DVD. This operation will be necessary the first time to use the menu..
+        /// </summary>
         public static string ExceptionNoVoicesFound {
             get {
                 return ResourceManager.GetString("ExceptionNoVoicesFound", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Newspaper already saved.
+        /// </summary>
         public static string ExceptionPaperAlreadyExists {
             get {
                 return ResourceManager.GetString("ExceptionPaperAlreadyExists", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to This newspaper is already in the list of your favorite newspapers.
+        /// </summary>
         public static string ExceptionPaperAlreadyInFavorites {
             get {
                 return ResourceManager.GetString("ExceptionPaperAlreadyInFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to This email is already used by an existing account.
+        /// </summary>
         public static string ExceptionUserAlreadyExists {
             get {
                 return ResourceManager.GetString("ExceptionUserAlreadyExists", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select folder.
+        /// </summary>
         public static string FileExplorerSelectFolder {
             get {
                 return ResourceManager.GetString("FileExplorerSelectFolder", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Browse newspaper (Tab).
+        /// </summary>
         public static string LabelBrowseNewsPaper {
             get {
                 return ResourceManager.GetString("LabelBrowseNewsPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Articles.
+        /// </summary>
         public static string LabelComboBoxArticle {
             get {
                 return ResourceManager.GetString("LabelComboBoxArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Dates.
+        /// </summary>
         public static string LabelComboBoxDate {
             get {
                 return ResourceManager.GetString("LabelComboBoxDate", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Saved newspapers.
+        /// </summary>
         public static string LabelComboBoxFavorites {
             get {
                 return ResourceManager.GetString("LabelComboBoxFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Newspapers.
+        /// </summary>
         public static string LabelComboBoxPaper {
             get {
                 return ResourceManager.GetString("LabelComboBoxPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Saved.
+        /// </summary>
         public static string LabelComboBoxPaperLoaded {
             get {
                 return ResourceManager.GetString("LabelComboBoxPaperLoaded", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Sections.
+        /// </summary>
         public static string LabelComboBoxSection {
             get {
                 return ResourceManager.GetString("LabelComboBoxSection", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Voices.
+        /// </summary>
         public static string LabelComboBoxVoices {
             get {
                 return ResourceManager.GetString("LabelComboBoxVoices", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Company website.
+        /// </summary>
         public static string LabelHyperLinkCompanyWebsite {
             get {
                 return ResourceManager.GetString("LabelHyperLinkCompanyWebsite", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Password:.
+        /// </summary>
         public static string LabelPwBoxPassword {
             get {
                 return ResourceManager.GetString("LabelPwBoxPassword", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speech rate.
+        /// </summary>
         public static string LabelSliderSpeechRate {
             get {
                 return ResourceManager.GetString("LabelSliderSpeechRate", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to 0.
+        /// </summary>
         public static string LabelSliderSpeechRateValue {
             get {
                 return ResourceManager.GetString("LabelSliderSpeechRateValue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speech volume.
+        /// </summary>
         public static string LabelSliderSpeechVolume {
             get {
                 return ResourceManager.GetString("LabelSliderSpeechVolume", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speak input text (Tab).
+        /// </summary>
         public static string LabelTextBoxBoxSpeechText {
             get {
                 return ResourceManager.GetString("LabelTextBoxBoxSpeechText", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to E-mail:.
+        /// </summary>
         public static string LabelTextBoxCompanyEmail {
             get {
                 return ResourceManager.GetString("LabelTextBoxCompanyEmail", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Phone:.
+        /// </summary>
         public static string LabelTextBoxCompanyPhone {
             get {
                 return ResourceManager.GetString("LabelTextBoxCompanyPhone", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Last alert &quot;$i of $j, $k, $l h, $m.&quot;.
+        /// </summary>
         public static string LabelTextBoxCurrentAlert {
             get {
                 return ResourceManager.GetString("LabelTextBoxCurrentAlert", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to E-mail.
+        /// </summary>
         public static string LabelTextBoxUsername {
             get {
                 return ResourceManager.GetString("LabelTextBoxUsername", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to version.
+        /// </summary>
         public static string LabelTextBoxVersion {
             get {
                 return ResourceManager.GetString("LabelTextBoxVersion", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Questions (tab).
+        /// </summary>
         public static string LabelTreeViewAlerts {
             get {
                 return ResourceManager.GetString("LabelTreeViewAlerts", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Frequently asked questions.
+        /// </summary>
         public static string LabelTreeViewFaq {
             get {
                 return ResourceManager.GetString("LabelTreeViewFaq", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Special layout. Use CTRL+All arrows to navigate..
+        /// </summary>
         public static string LabelWebBrowserArticle {
             get {
                 return ResourceManager.GetString("LabelWebBrowserArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Add newspaper to my saved newspapers.
+        /// </summary>
         public static string MenuItemAddToFavorites {
             get {
                 return ResourceManager.GetString("MenuItemAddToFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Save unavailable (newspaper not loaded).
+        /// </summary>
         public static string MenuItemAddToFavoritesNull {
             get {
                 return ResourceManager.GetString("MenuItemAddToFavoritesNull", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Zoom in (CTRL+4 area).
+        /// </summary>
         public static string MenuItemArticleZoomIn {
             get {
                 return ResourceManager.GetString("MenuItemArticleZoomIn", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Zoom out (CTRL+3 area).
+        /// </summary>
         public static string MenuItemArticleZoomOut {
             get {
                 return ResourceManager.GetString("MenuItemArticleZoomOut", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Empty favorite newspaper list.
+        /// </summary>
         public static string MenuItemClearFavoritePapers {
             get {
                 return ResourceManager.GetString("MenuItemClearFavoritePapers", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Delete saved issues.
+        /// </summary>
         public static string MenuItemClearIssues {
             get {
                 return ResourceManager.GetString("MenuItemClearIssues", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Copy article to clipboard.
+        /// </summary>
         public static string MenuItemCopyArticle {
             get {
                 return ResourceManager.GetString("MenuItemCopyArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Edit.
+        /// </summary>
         public static string MenuItemEdit {
             get {
                 return ResourceManager.GetString("MenuItemEdit", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Empty favorites.
+        /// </summary>
         public static string MenuItemEmptyFavorites {
             get {
                 return ResourceManager.GetString("MenuItemEmptyFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
         public static string MenuItemExit {
             get {
                 return ResourceManager.GetString("MenuItemExit", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Export.
+        /// </summary>
         public static string MenuItemExport {
             get {
                 return ResourceManager.GetString("MenuItemExport", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Export current article in audio format (.mp3).
+        /// </summary>
         public static string MenuItemExportArticle {
             get {
                 return ResourceManager.GetString("MenuItemExportArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Export current newspaper in audio format (.mp3).
+        /// </summary>
         public static string MenuItemExportPaper {
             get {
                 return ResourceManager.GetString("MenuItemExportPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Show favorite newspaper list.
+        /// </summary>
         public static string MenuItemFavoritesList {
             get {
                 return ResourceManager.GetString("MenuItemFavoritesList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to File.
+        /// </summary>
         public static string MenuItemFile {
             get {
                 return ResourceManager.GetString("MenuItemFile", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Load selected issue.
+        /// </summary>
         public static string MenuItemGetPaper {
             get {
                 return ResourceManager.GetString("MenuItemGetPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Go to.
+        /// </summary>
         public static string MenuItemGoTo {
             get {
                 return ResourceManager.GetString("MenuItemGoTo", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Sections and articles (CTRL+H).
+        /// </summary>
         public static string MenuItemGoToArticleBrowser {
             get {
                 return ResourceManager.GetString("MenuItemGoToArticleBrowser", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Issues and dates (CTRL+F).
+        /// </summary>
         public static string MenuItemGoToDateList {
             get {
                 return ResourceManager.GetString("MenuItemGoToDateList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Frequently asked questions (CTRL+SHIFT+H).
+        /// </summary>
         public static string MenuItemGoToFaqTab {
             get {
                 return ResourceManager.GetString("MenuItemGoToFaqTab", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to List of saved newspapers (CTRL+F11).
+        /// </summary>
         public static string MenuItemGoToFavoritesTab {
             get {
                 return ResourceManager.GetString("MenuItemGoToFavoritesTab", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Locally saved newspapers (CTRL+F8).
+        /// </summary>
         public static string MenuItemGoToLoadedPaperList {
             get {
                 return ResourceManager.GetString("MenuItemGoToLoadedPaperList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Questions (CTRL+SHIFT+F6).
+        /// </summary>
         public static string MenuItemGoToMessagesTab {
             get {
                 return ResourceManager.GetString("MenuItemGoToMessagesTab", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Available newspapers (CTRL+F5).
+        /// </summary>
         public static string MenuItemGoToOfferTab {
             get {
                 return ResourceManager.GetString("MenuItemGoToOfferTab", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Newspapers (Insert).
+        /// </summary>
         public static string MenuItemGoToPaperList {
             get {
                 return ResourceManager.GetString("MenuItemGoToPaperList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Saved newspapers (CTRL+SHIFT+F5).
+        /// </summary>
         public static string MenuItemGoToSavedTab {
             get {
                 return ResourceManager.GetString("MenuItemGoToSavedTab", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Sections (CTRL+I).
+        /// </summary>
         public static string MenuItemGoToSectionList {
             get {
                 return ResourceManager.GetString("MenuItemGoToSectionList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
         public static string MenuItemHelp {
             get {
                 return ResourceManager.GetString("MenuItemHelp", resourceCulture);
@@ -777,138 +1114,207 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Login.
+        /// </summary>
         public static string MenuItemLogin {
             get {
                 return ResourceManager.GetString("MenuItemLogin", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Logout.
+        /// </summary>
         public static string MenuItemLogout {
             get {
                 return ResourceManager.GetString("MenuItemLogout", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Next article (CTRL+Right).
+        /// </summary>
         public static string MenuItemNextArticle {
             get {
                 return ResourceManager.GetString("MenuItemNextArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Next section (Right).
+        /// </summary>
         public static string MenuItemNextSection {
             get {
                 return ResourceManager.GetString("MenuItemNextSection", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to My account.
+        /// </summary>
         public static string MenuItemOpenAbout {
             get {
                 return ResourceManager.GetString("MenuItemOpenAbout", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Define audio copy destination folder.
+        /// </summary>
         public static string MenuItemOpenAudioFolderDialog {
             get {
                 return ResourceManager.GetString("MenuItemOpenAudioFolderDialog", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Jaws and menu sound settings.
+        /// </summary>
         public static string MenuItemOpenReadSettings {
             get {
                 return ResourceManager.GetString("MenuItemOpenReadSettings", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to User manual.
+        /// </summary>
         public static string MenuItemOpenUserManual {
             get {
                 return ResourceManager.GetString("MenuItemOpenUserManual", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Voice settings.
+        /// </summary>
         public static string MenuItemOpenVoiceSettings {
             get {
                 return ResourceManager.GetString("MenuItemOpenVoiceSettings", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Previous article (CTRL+Left).
+        /// </summary>
         public static string MenuItemPreviousArticle {
             get {
                 return ResourceManager.GetString("MenuItemPreviousArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Previous section (Left).
+        /// </summary>
         public static string MenuItemPreviousSection {
             get {
                 return ResourceManager.GetString("MenuItemPreviousSection", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Update the newspaper list .
+        /// </summary>
         public static string MenuItemRefreshPaper {
             get {
                 return ResourceManager.GetString("MenuItemRefreshPaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Remove selected saved newspaper from my saved newspapers.
+        /// </summary>
         public static string MenuItemRemoveFavoritePaper {
             get {
                 return ResourceManager.GetString("MenuItemRemoveFavoritePaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Remove from favorites unavailable (locally saved newspaper not selected).
+        /// </summary>
         public static string MenuItemRemoveFavoritePaperNull {
             get {
                 return ResourceManager.GetString("MenuItemRemoveFavoritePaperNull", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Remove locally saved issue.
+        /// </summary>
         public static string MenuItemRemoveIssue {
             get {
                 return ResourceManager.GetString("MenuItemRemoveIssue", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Delete issue unavailable (locally saved issue not selected).
+        /// </summary>
         public static string MenuItemRemoveIssueNull {
             get {
                 return ResourceManager.GetString("MenuItemRemoveIssueNull", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Reset playback.
+        /// </summary>
         public static string MenuItemResetSpeech {
             get {
                 return ResourceManager.GetString("MenuItemResetSpeech", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Options.
+        /// </summary>
         public static string MenuItemSettings {
             get {
                 return ResourceManager.GetString("MenuItemSettings", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Keyboard shortcuts.
+        /// </summary>
         public static string MenuItemShortcuts {
             get {
                 return ResourceManager.GetString("MenuItemShortcuts", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Horizontal screen layout.
+        /// </summary>
         public static string MenuItemSplitHorizontally {
             get {
                 return ResourceManager.GetString("MenuItemSplitHorizontally", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Vertical screen layout.
+        /// </summary>
         public static string MenuItemSplitVertically {
             get {
                 return ResourceManager.GetString("MenuItemSplitVertically", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Read the current article.
+        /// </summary>
         public static string MenuItemSpreakArticle {
             get {
                 return ResourceManager.GetString("MenuItemSpreakArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Read current article with JAWS.
+        /// </summary>
         public static string MenuItemSpreakArticleWithJaws {
             get {
                 return ResourceManager.GetString("MenuItemSpreakArticleWithJaws", resourceCulture);
@@ -939,6 +1345,9 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to View.
+        /// </summary>
         public static string MenuItemView {
             get {
                 return ResourceManager.GetString("MenuItemView", resourceCulture);
@@ -963,84 +1372,126 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Newspaper added to saved.
+        /// </summary>
         public static string MessageAddedFavoritePaper {
             get {
                 return ResourceManager.GetString("MessageAddedFavoritePaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Confirmation.
+        /// </summary>
         public static string MessageBoxTitleConfirm {
             get {
                 return ResourceManager.GetString("MessageBoxTitleConfirm", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Success.
+        /// </summary>
         public static string MessageBoxTitleSuccess {
             get {
                 return ResourceManager.GetString("MessageBoxTitleSuccess", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Warning.
+        /// </summary>
         public static string MessageBoxTitleWarning {
             get {
                 return ResourceManager.GetString("MessageBoxTitleWarning", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to All locally saved issues have been successfully deleted.
+        /// </summary>
         public static string MessageDeletedAllIssues {
             get {
                 return ResourceManager.GetString("MessageDeletedAllIssues", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Deleted.
+        /// </summary>
         public static string MessageDeletedItem {
             get {
                 return ResourceManager.GetString("MessageDeletedItem", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to This newspaper has already been saved.
+        /// </summary>
         public static string MessageIssueAlreadyExists {
             get {
                 return ResourceManager.GetString("MessageIssueAlreadyExists", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Newspaper removed from my saved newspapers.
+        /// </summary>
         public static string MessageRemovedFavoritePaper {
             get {
                 return ResourceManager.GetString("MessageRemovedFavoritePaper", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to No voice found..
+        /// </summary>
         public static string SpeechNoVoice {
             get {
                 return ResourceManager.GetString("SpeechNoVoice", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Audio version saved in mp3 format in the desired folder..
+        /// </summary>
         public static string SuccessConvertedArticleToAudio {
             get {
                 return ResourceManager.GetString("SuccessConvertedArticleToAudio", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Audio version saved in mp3 format in the desired folder..
+        /// </summary>
         public static string SuccessConvertedPaperToAudio {
             get {
                 return ResourceManager.GetString("SuccessConvertedPaperToAudio", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Article copied successfully.
+        /// </summary>
         public static string SuccessCopyArticle {
             get {
                 return ResourceManager.GetString("SuccessCopyArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Logged out.
+        /// </summary>
         public static string SuccessLogout {
             get {
                 return ResourceManager.GetString("SuccessLogout", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The paper has been removed from the saved papers list.
+        /// </summary>
         public static string SuccessRemoveLoadedPaper {
             get {
                 return ResourceManager.GetString("SuccessRemoveLoadedPaper", resourceCulture);
@@ -1059,18 +1510,27 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Frequently asked questions.
+        /// </summary>
         public static string TextBlockFaqTitle {
             get {
                 return ResourceManager.GetString("TextBlockFaqTitle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to List of saved newspapers.
+        /// </summary>
         public static string TextBlockFavoritesTitle {
             get {
                 return ResourceManager.GetString("TextBlockFavoritesTitle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the graphic design credit.
+        /// </summary>
         public static string TextBlockGraphicDesignBy {
             get {
                 return ResourceManager.GetString("TextBlockGraphicDesignBy", resourceCulture);
@@ -1083,12 +1543,18 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Ask a question.
+        /// </summary>
         public static string TextBlockMessagesTitle {
             get {
                 return ResourceManager.GetString("TextBlockMessagesTitle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Available newspapers.
+        /// </summary>
         public static string TextBlockOfferTitle {
             get {
                 return ResourceManager.GetString("TextBlockOfferTitle", resourceCulture);
@@ -1101,18 +1567,29 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please wait..
+        /// </summary>
         public static string TextBlockProcessing {
             get {
                 return ResourceManager.GetString("TextBlockProcessing", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Locally saved newspapers.
+        /// </summary>
         public static string TextBlockSavedTitle {
             get {
                 return ResourceManager.GetString("TextBlockSavedTitle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Go to very recently browsed article:
+        ///  ALT+. – Next article;
+        ///  ALT+, – Previous article..
+        /// </summary>
         public static string TextBlockShortcutGoToArticle {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToArticle", resourceCulture);
@@ -1125,216 +1602,329 @@ namespace WelneZa.Resources {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Go to the issues list of the currently selected newspaper: ALT+J..
+        /// </summary>
         public static string TextBlockShortcutGoToIssueList {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToIssueList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Go to the newspaper list: ALT+G..
+        /// </summary>
         public static string TextBlockShortcutGoToPaperList {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToPaperList", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Shortcuts tab: ALT+1.
+        /// </summary>
         public static string TextBlockShortcutGoToTabFaq {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToTabFaq", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Locally saved newspapers tab: ALT+5.
+        /// </summary>
         public static string TextBlockShortcutGoToTabFavorites {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToTabFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Saved newspapers tab: ALT+4.
+        /// </summary>
         public static string TextBlockShortcutGoToTabOffer {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToTabOffer", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Offer tab: ALT+2.
+        /// </summary>
         public static string TextBlockShortcutGoToTabSaved {
             get {
                 return ResourceManager.GetString("TextBlockShortcutGoToTabSaved", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Type the text to be pronounced.
+        /// </summary>
         public static string TextBoxBoxSpeechText {
             get {
                 return ResourceManager.GetString("TextBoxBoxSpeechText", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the company e-mail address.
+        /// </summary>
         public static string TextBoxCompanyEmail {
             get {
                 return ResourceManager.GetString("TextBoxCompanyEmail", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the company mailbox.
+        /// </summary>
         public static string TextBoxCompanyMailbox {
             get {
                 return ResourceManager.GetString("TextBoxCompanyMailbox", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the company name.
+        /// </summary>
         public static string TextBoxCompanyName {
             get {
                 return ResourceManager.GetString("TextBoxCompanyName", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the company phone number.
+        /// </summary>
         public static string TextBoxCompanyPhone {
             get {
                 return ResourceManager.GetString("TextBoxCompanyPhone", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the company street address.
+        /// </summary>
         public static string TextBoxCompanyStreet {
             get {
                 return ResourceManager.GetString("TextBoxCompanyStreet", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string for the company zip code.
+        /// </summary>
         public static string TextBoxCompanyZipCode {
             get {
                 return ResourceManager.GetString("TextBoxCompanyZipCode", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Contact and support.
+        /// </summary>
         public static string TextBoxContactAndSupport {
             get {
                 return ResourceManager.GetString("TextBoxContactAndSupport", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to You have no saved newspaper.
+        ///To save the current newspaper, use the [ ALT+ F ] keyboard shortcut to go to the newspaper backup location, then press [ ALT+ A ].
+        ///Once this is done, you can delete a newspaper using the [ ALT+ R ] keyboard shortcut..
+        /// </summary>
         public static string TextBoxNoFavorites {
             get {
                 return ResourceManager.GetString("TextBoxNoFavorites", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to You have not loaded a paper locally.
+        ///To load an issue locally, use the [ ALT+ G ] keyboard shortcut to go to the issue list, then press the [ ALT+ G ] key..
+        /// </summary>
         public static string TextBoxNoIssues {
             get {
                 return ResourceManager.GetString("TextBoxNoIssues", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Section and article browsing shortcuts
+        ///Use only the following keystrokes for each action:.
+        /// </summary>
         public static string TextBoxShortcutsArticle {
             get {
                 return ResourceManager.GetString("TextBoxShortcutsArticle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to General shortcuts
+        ///Use only the following keystrokes for each action:.
+        /// </summary>
         public static string TextBoxShortcutsGeneral {
             get {
                 return ResourceManager.GetString("TextBoxShortcutsGeneral", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to get alerts at specified time?.
+        /// </summary>
         public static string TreeViewItemAnswer1 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer1", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to save newspapers or search saved newspapers?.
+        /// </summary>
         public static string TreeViewItemAnswer2 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer2", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to listen to newspaper articles in the menu?.
+        /// </summary>
         public static string TreeViewItemAnswer3 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer3", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to save all the articles in a newspaper in audio format (.mp3)?.
+        /// </summary>
         public static string TreeViewItemAnswer4 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer4", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to save a newspaper using a file name of your choice?.
+        /// </summary>
         public static string TreeViewItemAnswer5 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer5", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to copy or record a specific part of an article for later use?.
+        /// </summary>
         public static string TreeViewItemAnswer6 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer6", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to listen to alerts or article summaries on demand?.
+        /// </summary>
         public static string TreeViewItemAnswer7 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer7", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to delete a saved newspaper?.
+        /// </summary>
         public static string TreeViewItemAnswer8 {
             get {
                 return ResourceManager.GetString("TreeViewItemAnswer8", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How can I get alerts at specific times?.
+        /// </summary>
         public static string TreeViewItemQuestion1 {
             get {
                 return ResourceManager.GetString("TreeViewItemQuestion1", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How can I save newspapers or search saved papers?.
+        /// </summary>
         public static string TreeViewItemQuestion2 {
             get {
                 return ResourceManager.GetString("TreeViewItemQuestion2", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How can I listen to an article in a newspaper?.
+        /// </summary>
         public static string TreeViewItemQuestion3 {
             get {
                 return ResourceManager.GetString("TreeViewItemQuestion3", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to save all articles in a newspaper in audio format (. mp3)?.
+        /// </summary>
         public static string TreeViewItemQuestion4 {
             get {
                 return ResourceManager.GetString("TreeViewItemQuestion4", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to save a newspaper using a file name of your own?.
+        /// </summary>
         public static string TreeViewItemQuestion5 {
             get {
                 return ResourceManager.GetString("TreeViewItemQuestion5", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to How to copy or record a specific part of an article to be reused later?.
+        /// </summary>
         public static string TreeViewItemQuestion6 {
             get {
                 return ResourceManager.GetString("TreeViewItemQuestion6", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to User manual.
+        /// </summary>
         public static string UserManual {
             get {
                 return ResourceManager.GetString("UserManual", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Open a newspaper to read it.\.
+        /// </summary>
         public static string WebBrowserWelcomeText {
             get {
                 return ResourceManager.GetString("WebBrowserWelcomeText", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to My account.
+        /// </summary>
         public static string WindowAboutTitle {
             get {
                 return ResourceManager.GetString("WindowAboutTitle", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Speech settings.
+        /// </summary>
         public static string WindowSpeechSettingsTitle {
             get {
                 return ResourceManager.GetString("WindowSpeechSettingsTitle", resourceCulture);

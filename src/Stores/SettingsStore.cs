@@ -75,12 +75,12 @@ namespace WelneZa.Stores
                 _articleZoom = value;
                 Settings.Default.ArticleZoom = _articleZoom;
                 OnArticleZoomChanged();
+                ArticleFontChanged?.Invoke();
             }
         }
 
         /// <summary>
-        /// Saves directly and raises no event, so views already showing an article keep the old
-        /// font until they read ArticleFont again.
+        /// Raises ArticleFontChanged, which ArticleZoom raises too.
         /// </summary>
         private string _articleFont = Settings.Default.ArticleFont;
         public string ArticleFont
@@ -90,7 +90,7 @@ namespace WelneZa.Stores
             {
                 _articleFont = value;
                 Settings.Default.ArticleFont = _articleFont;
-                Settings.Default.Save();
+                OnArticleFontChanged();
             }
         }
 
@@ -374,6 +374,16 @@ namespace WelneZa.Stores
         {
             Settings.Default.Save();
             ArticleZoomChanged?.Invoke();
+        }
+
+        /// <summary>
+        /// Raised for both ArticleFont and ArticleZoom changes.
+        /// </summary>
+        public event Action ArticleFontChanged;
+        private void OnArticleFontChanged()
+        {
+            Settings.Default.Save();
+            ArticleFontChanged?.Invoke();
         }
 
         /// <summary>

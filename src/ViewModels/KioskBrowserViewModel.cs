@@ -13,7 +13,6 @@ using WelneZa.Commands.Navigation;
 using WelneZa.Models;
 using WelneZa.Services;
 using WelneZa.Services.Firebase;
-using WelneZa.Services.LocalStorage;
 using WelneZa.Stores;
 using WelneZa.Util;
 using System;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
-using WelneZa.Json;
 using WelneZa.Models;
 using WelneZa.Services;
 using WelneZa.Stores;

@@ -15,8 +15,8 @@ public interface IApiService
     Task<IEnumerable<Paper>> GetPaperList();
     Task<IEnumerable<PaperIssue>> GetPaperIssueList(string paperCode);
     /// <summary>
-    /// Takes the paper's name as well as its code, date and description, so one call can build a
-    /// complete Issue.
+    /// Takes the paper's name and language as well as its code, date and description, so one call
+    /// can build a complete Issue.
     /// </summary>
-    Task<Issue> GetIssue(string paperName, string paperCode, DateTime date, string description);
+    Task<Issue> GetIssue(string paperName, string paperCode, string paperLang, DateTime date, string description);
 }

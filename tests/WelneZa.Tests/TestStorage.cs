@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using WelneZa.Models;
+using Microsoft.AspNetCore.Builder;
 using WelneZa.Util;
 
 namespace WelneZa.Tests;
@@ -32,4 +33,22 @@ internal static class TestStorage
 }
 
 [CollectionDefinition("Storage", DisableParallelization = true)]
-public class StorageCollection { }
+public class StorageCollection : ICollectionFixture<StubServerFixture> { }
+
+/// <summary>The stand-in server of stubs/, started once for the tests on a free port.</summary>
+public sealed class StubServerFixture : IAsyncLifetime
+{
+    private WebApplication _server;
+
+    /// <summary>The server's address, ending in a slash.</summary>
+    public string Address { get; private set; }
+
+    public async Task InitializeAsync()
+    {
+        _server = WelneZa.Stubs.StubServer.Create(0);
+        await _server.StartAsync();
+        Address = _server.Urls.First() + "/";
+    }
+
+    public async Task DisposeAsync() => await _server.DisposeAsync();
+}

@@ -14,13 +14,17 @@ namespace WelneZa.Services.Firebase
 		private readonly UserStore _userStore;
 		private readonly string _projectId;
 		private readonly string _firebaseWebApiKey;
+		private readonly string _baseAddress;
 		private string IdToken { get; set; }
 		private string RefreshToken => _userStore?.CurrentUser?.FirebaseRefreshToken;
 
 		private readonly string _collection = "announcements";
 
-		public FirebaseAnnouncementService(UserStore userStore, string projectId, string firebaseWebApiKey)
+		/// <param name="baseAddress">Put in front of each Google host and path; empty reaches the
+		/// Google hosts themselves.</param>
+		public FirebaseAnnouncementService(UserStore userStore, string projectId, string firebaseWebApiKey, string baseAddress)
 		{
+			_baseAddress = string.IsNullOrEmpty(baseAddress) ? "https://" : baseAddress;
 			_userStore = userStore;
 			_projectId = projectId;
 			_firebaseWebApiKey = firebaseWebApiKey;
@@ -60,7 +64,7 @@ namespace WelneZa.Services.Firebase
 				]);
 
 				var response = await client.PostAsync(
-					$"https://securetoken.googleapis.com/v1/token?key={_firebaseWebApiKey}",
+					$"{_baseAddress}securetoken.googleapis.com/v1/token?key={_firebaseWebApiKey}",
 					content);
 
 				response.EnsureSuccessStatusCode();
@@ -89,7 +93,7 @@ namespace WelneZa.Services.Firebase
 			var json = JsonSerializer.Serialize(payload);
 
 			var response = await client.PostAsync(
-				$"https://identitytoolkit.googleapis.com/v1/accounts:signUp?key={_firebaseWebApiKey}",
+				$"{_baseAddress}identitytoolkit.googleapis.com/v1/accounts:signUp?key={_firebaseWebApiKey}",
 				new StringContent(json, Encoding.UTF8, "application/json"));
 
 			// Unlike TryRefresh, failures here propagate to the caller.
@@ -118,7 +122,7 @@ namespace WelneZa.Services.Firebase
 			}
 
 			string url =
-				$"https://firestore.googleapis.com/v1/projects/{_projectId}/databases/(default)/documents/{_collection}";
+				$"{_baseAddress}firestore.googleapis.com/v1/projects/{_projectId}/databases/(default)/documents/{_collection}";
 
 			using var client = new HttpClient();
 			client.DefaultRequestHeaders.Authorization =
@@ -159,7 +163,7 @@ namespace WelneZa.Services.Firebase
 			using var client = new HttpClient();
 
 			var response = await client.PostAsync(
-				$"https://identitytoolkit.googleapis.com/v1/accounts:delete?key={_firebaseWebApiKey}",
+				$"{_baseAddress}identitytoolkit.googleapis.com/v1/accounts:delete?key={_firebaseWebApiKey}",
 				new StringContent("{\"idToken\":\"" + IdToken + "\"}", Encoding.UTF8, "application/json"));
 
 			response.EnsureSuccessStatusCode();

@@ -311,14 +311,14 @@ namespace WelneZa.Controls
         }
 
         /// <summary>
-        /// Auto is resolved through ThemeService.IsSystemDarkMode to Dark or Light each time this
+        /// System is resolved through ThemeService.IsSystemDarkMode to Dark or Light each time this
         /// runs, so a reload picks up the current answer.
         /// </summary>
         private static async Task ApplyTheme(WebBrowser webBrowser)
         {
             Theme theme = (Theme)GetTheme(webBrowser);
 
-            if (theme == Theme.Auto)
+            if (theme == Theme.System)
             {
                 theme = ThemeService.IsSystemDarkMode() ? Theme.Dark : Theme.Light;
             }

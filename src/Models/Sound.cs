@@ -11,6 +11,8 @@ namespace WelneZa.Models
         NewAnnouncement,
         Confirm,
         Exit,
-        Start
+        Start,
+        ToggleOn,
+        ToggleOff
     }
 }

@@ -14,7 +14,7 @@ namespace WelneZa.Commands
         {
             try
             {
-                Process.Start(AppDomain.CurrentDomain.BaseDirectory + @"Assets\" + LocalizedStrings.Instance["UserManual"]);
+                Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + @"Assets\" + LocalizedStrings.Instance["UserManual"]) { UseShellExecute = true });
             }
             catch (Exception) { }
         }

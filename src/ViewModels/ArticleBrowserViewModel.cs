@@ -444,6 +444,11 @@ namespace WelneZa.ViewModels
 		public ICommand LoadArticleZoomCommand { get; }
 
 		/// <summary>
+		/// Command for setting up the synthesizer of "ArticleSpeechService" from the settings
+		/// </summary>
+		public ICommand SetSynthesizerCommand { get; }
+
+		/// <summary>
 		/// Command for open shortcuts page
 		/// </summary>
 		public ICommand OpenShortcutsCommand { get; }
@@ -480,7 +485,8 @@ namespace WelneZa.ViewModels
 			ModalNavigationStore modalNavigationStore,
 			ThemeService themeService,
 			INavigationService shortcutsNavigationService,
-			INavigationService infoNavigationService)
+			INavigationService infoNavigationService,
+			INavigationService voiceSettingsNavigationService)
 		{
 			// Member
 			_kioskStore = kioskStore;
@@ -524,6 +530,7 @@ namespace WelneZa.ViewModels
 			TraverseNextCommand = new TraverseNextCommand();
 			TraversePreviousCommand = new TraversePreviousCommand();
 			LoadArticleZoomCommand = new LoadArticleZoomCommand(this);
+			SetSynthesizerCommand = new SetSynthesizerCommand(_articleSpeechService.Synthesizer, settingsStore, voiceSettingsNavigationService);
 			// Both navigation commands wrap services passed in, so the caller constructing this
 			// view model decides which pages open.
 			OpenShortcutsCommand = new NavigateCommand(shortcutsNavigationService);
@@ -537,6 +544,7 @@ namespace WelneZa.ViewModels
 			_kioskStore.GetIssueExecuted += OnKioskGetIssueExecuted;
 			_settingsStore.MarkSpeechOutputChanged += OnMarkSpeechOutputChanged;
 			_settingsStore.ArticleZoomChanged += OnArticleZoomChanged;
+			_settingsStore.ArticleFontChanged += OnArticleFontChanged;
 			_settingsStore.ShowTitleAndDateOfArticleChanged += OnShowTitleAndDateOfArticleChanged;
 			_settingsStore.SelectedThemeChanged += OnSelectedThemeChanged;
 			_modalNavigationStore.CurrentViewModelChanged += OnModalViewModelChanged;
@@ -563,6 +571,7 @@ namespace WelneZa.ViewModels
 			_kioskStore.GetIssueExecuted -= OnKioskGetIssueExecuted;
 			_settingsStore.MarkSpeechOutputChanged -= OnMarkSpeechOutputChanged;
 			_settingsStore.ArticleZoomChanged -= OnArticleZoomChanged;
+			_settingsStore.ArticleFontChanged -= OnArticleFontChanged;
 			_settingsStore.ShowTitleAndDateOfArticleChanged -= OnShowTitleAndDateOfArticleChanged;
 			_settingsStore.SelectedThemeChanged -= OnSelectedThemeChanged;
 			_modalNavigationStore.CurrentViewModelChanged -= OnModalViewModelChanged;
@@ -664,6 +673,14 @@ namespace WelneZa.ViewModels
 			// Raised from the store's event because the WebBrowserZoom setter notifies nothing
 			// itself.
 			OnPropertyChanged(nameof(WebBrowserZoom));
+		}
+
+		/// <summary>
+		/// Event for handle "ArticleFontChanged" of "SettingsStore"
+		/// </summary>
+		private void OnArticleFontChanged()
+		{
+			OnPropertyChanged(nameof(WebBrowserFont));
 		}
 
 		/// <summary>

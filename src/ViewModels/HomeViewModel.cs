@@ -47,6 +47,8 @@ namespace WelneZa.ViewModels
 
 			// Load issues
 			homeViewModel.KioskBrowserViewModel.LoadKioskCommand.Execute(null);
+			// Set up the synthesizer from the saved settings; with no voice, the reader is asked for one
+			homeViewModel.ArticleBrowserViewModel.SetSynthesizerCommand.Execute(null);
 
 			return homeViewModel;
 		}

@@ -1,4 +1,5 @@
 using WelneZa.Commands;
+using WelneZa.Models;
 using WelneZa.Resources;
 using WelneZa.Services;
 using WelneZa.Stores;
@@ -15,8 +16,9 @@ namespace WelneZa.ViewModels
     /// </summary>
     public class VoiceSettingsViewModel : ViewModelBase
     {
-        private readonly ObservableCollection<string> _voices;
-        public IEnumerable<string> Voices
+        // The list shows each voice's name and culture; its Value, the bare name, is the SelectedVoice.
+        private readonly ObservableCollection<Voice> _voices;
+        public IEnumerable<Voice> Voices
         {
             get
             {
@@ -165,7 +167,7 @@ namespace WelneZa.ViewModels
 
             // _voices must exist before LoadVoicesCommand runs. LoadViewModel executes that
             // command only after the constructor has returned.
-            _voices = new ObservableCollection<string>();
+            _voices = new ObservableCollection<Voice>();
         }
 
         public static VoiceSettingsViewModel LoadViewModel(SettingsStore settingsStore, INavigationService closeModalNavigationService)
@@ -192,7 +194,7 @@ namespace WelneZa.ViewModels
             OnPropertyChanged(nameof(ButtonPlaySampleIcon));
         }
 
-        public void UpdateVoices(IEnumerable<string> voices)
+        public void UpdateVoices(IEnumerable<Voice> voices)
         {
             string voiceItemNone = LocalizedStrings.Instance["SpeechNoVoice"];
             // A null or empty stored name selects the placeholder. Any other name is taken as is,
@@ -202,7 +204,7 @@ namespace WelneZa.ViewModels
             // The placeholder is always first, followed by the voices in the given order. An empty
             // sequence leaves only the placeholder.
             _voices.Clear();
-            _voices.Add(voiceItemNone);
+            _voices.Add(new Voice { DisplayName = voiceItemNone, Value = voiceItemNone });
             foreach (var voice in voices) _voices.Add(voice);
 
             // Set selected voice

@@ -139,7 +139,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Close.
+        ///   Looks up a localized string similar to Close dialog (Escape).
         /// </summary>
         public static string ButtonCloseModal {
             get {
@@ -190,7 +190,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Next section (Right).
+        ///   Looks up a localized string similar to Next section (CTRL+ALT+Right).
         /// </summary>
         public static string ButtonNextSection {
             get {
@@ -214,7 +214,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Previous section (Left).
+        ///   Looks up a localized string similar to Previous section (CTRL+ALT+Left).
         /// </summary>
         public static string ButtonPreviousSection {
             get {
@@ -857,7 +857,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Add newspaper to my saved newspapers.
+        ///   Looks up a localized string similar to Add newspaper {0} to my saved newspapers (ALT+A).
         /// </summary>
         public static string MenuItemAddToFavorites {
             get {
@@ -875,7 +875,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Zoom in (CTRL+4 area).
+        ///   Looks up a localized string similar to Zoom in (CTRL+Plus).
         /// </summary>
         public static string MenuItemArticleZoomIn {
             get {
@@ -884,7 +884,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Zoom out (CTRL+3 area).
+        ///   Looks up a localized string similar to Zoom out (CTRL+Minus).
         /// </summary>
         public static string MenuItemArticleZoomOut {
             get {
@@ -902,7 +902,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Delete saved issues.
+        ///   Looks up a localized string similar to Delete saved issues (CTRL+SHIFT+Delete).
         /// </summary>
         public static string MenuItemClearIssues {
             get {
@@ -911,7 +911,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copy article to clipboard.
+        ///   Looks up a localized string similar to Copy article to clipboard (CTRL+SHIFT+C).
         /// </summary>
         public static string MenuItemCopyArticle {
             get {
@@ -938,7 +938,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Close.
+        ///   Looks up a localized string similar to Exit (ALT+F4).
         /// </summary>
         public static string MenuItemExit {
             get {
@@ -956,7 +956,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Export current article in audio format (.mp3).
+        ///   Looks up a localized string similar to Export current article in audio format (.mp3) (CTRL+SHIFT+E).
         /// </summary>
         public static string MenuItemExportArticle {
             get {
@@ -965,7 +965,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Export current newspaper in audio format (.mp3).
+        ///   Looks up a localized string similar to Export current newspaper in audio format (.mp3) (CTRL+SHIFT+N).
         /// </summary>
         public static string MenuItemExportPaper {
             get {
@@ -992,7 +992,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Load selected issue.
+        ///   Looks up a localized string similar to Load selected issue (ALT+G).
         /// </summary>
         public static string MenuItemGetPaper {
             get {
@@ -1142,7 +1142,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Next section (Right).
+        ///   Looks up a localized string similar to Next section (CTRL+ALT+Right).
         /// </summary>
         public static string MenuItemNextSection {
             get {
@@ -1151,7 +1151,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to My account.
+        ///   Looks up a localized string similar to My account (F1).
         /// </summary>
         public static string MenuItemOpenAbout {
             get {
@@ -1205,7 +1205,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Previous section (Left).
+        ///   Looks up a localized string similar to Previous section (CTRL+ALT+Left).
         /// </summary>
         public static string MenuItemPreviousSection {
             get {
@@ -1214,7 +1214,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Update the newspaper list .
+        ///   Looks up a localized string similar to Update the newspaper list (CTRL+SHIFT+U).
         /// </summary>
         public static string MenuItemRefreshPaper {
             get {
@@ -1223,7 +1223,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Remove selected saved newspaper from my saved newspapers.
+        ///   Looks up a localized string similar to Remove selected saved newspaper {0} from my saved newspapers (ALT+R).
         /// </summary>
         public static string MenuItemRemoveFavoritePaper {
             get {
@@ -1241,7 +1241,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Remove locally saved issue.
+        ///   Looks up a localized string similar to Remove locally saved issue {0} {1} (CTRL+SHIFT+D).
         /// </summary>
         public static string MenuItemRemoveIssue {
             get {
@@ -1259,7 +1259,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reset playback.
+        ///   Looks up a localized string similar to Reset playback (CTRL+F7).
         /// </summary>
         public static string MenuItemResetSpeech {
             get {
@@ -1313,7 +1313,7 @@ namespace WelneZa.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Read current article with JAWS.
+        ///   Looks up a localized string similar to Read current article with JAWS (CTRL+SHIFT+J).
         /// </summary>
         public static string MenuItemSpreakArticleWithJaws {
             get {

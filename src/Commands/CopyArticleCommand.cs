@@ -6,6 +6,7 @@
 using WelneZa.Resources;
 using WelneZa.ViewModels;
 using System.ComponentModel;
+using System.Net;
 using System.Windows;
 
 namespace WelneZa.Commands
@@ -30,7 +31,7 @@ namespace WelneZa.Commands
 
         public override void Execute(object parameter)
         {
-            Clipboard.SetText(_articleBrowserViewModel.WebBrowserBodyRaw);
+            Clipboard.SetText(WebUtility.HtmlDecode(_articleBrowserViewModel.WebBrowserBodyRaw));
             MessageBox.Show(LocalizedStrings.Instance["SuccessCopyArticle"], LocalizedStrings.Instance["MessageBoxTitleSuccess"]);
         }
 

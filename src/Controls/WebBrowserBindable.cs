@@ -33,7 +33,8 @@ namespace WelneZa.Controls
         public static void SetBody(DependencyObject obj, string value) => obj.SetValue(BodyProperty, value);
 
         /// <summary>
-        /// Each new Body value is encoded with the system default code page into a memory stream.
+        /// Each new Body value is encoded as UTF-8 with its byte-order mark into a memory stream, so
+        /// the browser, given no charset, reads accented letters right.
         /// The style handler is subscribed before navigating so it is in place for this load's
         /// LoadCompleted.
         /// </summary>
@@ -44,7 +45,7 @@ namespace WelneZa.Controls
                 return;
             }
 
-            var stream = new MemoryStream(Encoding.Default.GetBytes((string)e.NewValue));
+            var stream = new MemoryStream(Encoding.UTF8.GetBytes("\uFEFF" + (string)e.NewValue));
 
             webBrowser.LoadCompleted += WebBrowserSetStyle;
             webBrowser.NavigateToStream(stream);

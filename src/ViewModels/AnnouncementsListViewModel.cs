@@ -99,7 +99,7 @@ namespace WelneZa.ViewModels
             if (_userStore.CurrentUser != null)
                 System.Windows.Application.Current.Dispatcher.Invoke(() => GetAnnouncementsCommand.Execute(null));
             else
-                System.Windows.Application.Current.Dispatcher.Invoke(() => _announcements.Clear());
+                System.Windows.Application.Current.Dispatcher.Invoke(() => { _announcements.Clear(); MarkReadAnnouncements(Array.Empty<Announcement>()); });
 
             OnPropertyChanged(nameof(IsUserUnauthorized));
             OnPropertyChanged(nameof(IsAnnouncementsEmpty));

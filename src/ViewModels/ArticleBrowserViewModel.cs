@@ -787,14 +787,14 @@ namespace WelneZa.ViewModels
 		/// </summary>
 		private void UpdateSections()
 		{
-			// A null issue leaves the previous sections, articles and selection in place.
-			if(CurrentIssue == null) return;
+			// With no issue, the articles and sections are emptied, so the welcome page shows.
+			if(CurrentIssue == null) { _articles.Clear(); SelectedArticle = null; }
 
 			// Fetch and save sections to a list
 			_sections.Clear();
 			// The collection is cleared and refilled in place rather than replaced, because
 			// Sections exposes this same readonly ObservableCollection instance to the view.
-			foreach(IssueSection issueSection in CurrentIssue.Sections)
+			foreach(IssueSection issueSection in CurrentIssue?.Sections ?? new List<IssueSection>())
 			{
 				_sections.Add(issueSection);
 			}

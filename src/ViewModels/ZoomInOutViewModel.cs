@@ -32,9 +32,10 @@ namespace WelneZa.ViewModels
             ZoomInCommand = new FontSizeUpCommand(articleBrowserViewModel, settingsStore);
             ZoomOutCommand = new FontSizeDownCommand(articleBrowserViewModel, settingsStore);
 
-            // ZoomValue stays null until the first ArticleFontChanged. That event also fires on
-            // font changes, which then reformat the same zoom.
+            // The stored zoom shows from the start. ArticleFontChanged also fires on font changes,
+            // which then reformat the same zoom.
             _settingsStore.ArticleFontChanged += OnZoomChanged;
+            OnZoomChanged();
         }
 
         public override void Dispose()

@@ -40,9 +40,7 @@ namespace WelneZa.Commands.Article
                 _articleSpeechService.SkipWord();
             else
             {
-                // This reads CurrentIssue.PaperLang without a null check, so a current issue is
-                // expected whenever the text still has to be loaded.
-                _articleSpeechService.LoadText(_articleBrowserViewModel.WebBrowserBodyRaw, _articleBrowserViewModel.CurrentIssue.PaperLang);
+                _articleSpeechService.LoadText(_articleBrowserViewModel.WebBrowserBodyRaw, _articleBrowserViewModel.CurrentIssue?.PaperLang);
                 if (_articleSpeechService.IsTextLoaded)
                     _articleSpeechService.SkipWord();
             }

@@ -45,6 +45,7 @@ namespace WelneZa.Commands {
           Process process = new() {
             StartInfo = {
             FileName = "Narrator.exe",
+            UseShellExecute = true,
             WorkingDirectory = Environment.GetFolderPath(Environment.SpecialFolder.System)
           }
           };

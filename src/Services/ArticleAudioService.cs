@@ -57,7 +57,12 @@ public class ArticleAudioService : ForegroundServiceBase
                 SpeechApiReflectionHelper.InjectOneCoreVoices(synthesizer);
                 synthesizer.Rate = _settingsStore.VoiceRate;
                 synthesizer.Volume = _settingsStore.VoiceVolume;
-                synthesizer.SelectVoice(_settingsStore.VoiceName);
+                // With no voice chosen, or one that can't be had, the default voice speaks.
+                try
+                {
+                    synthesizer.SelectVoice(_settingsStore.VoiceName);
+                }
+                catch (ArgumentException) { }
                 synthesizer.SetOutputToWaveFile(wavePath);
                 synthesizer.Speak(text);
                 synthesizer.SetOutputToNull();

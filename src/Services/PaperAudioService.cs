@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -26,11 +27,20 @@ public class PaperAudioService : ArticleAudioService
         if (Directory.Exists(folder)) throw new IOException(LocalizedStrings.Instance["ExceptionDirectoryAlreadyExists"] + ": " + folder);
         Directory.CreateDirectory(folder);
 
-        for (int i = 0; i < articles.Count; i++)
+        try
         {
-            ReportProcess(string.Format(LocalizedStrings.Instance["AudioConverterTitlePaper"], issue, articles[i].Title, i + 1));
-            Export(articles[i], Path.Combine(folder, $"{i + 1:00} - {RegexHelper.TrimSpecialChars(articles[i].Title)}.mp3"), cancellationToken);
-            ReportProgress((i + 1) * 100 / articles.Count);
+            for (int i = 0; i < articles.Count; i++)
+            {
+                ReportProcess(string.Format(LocalizedStrings.Instance["AudioConverterTitlePaper"], issue, articles[i].Title, i + 1));
+                Export(articles[i], Path.Combine(folder, $"{i + 1:00} - {RegexHelper.TrimSpecialChars(articles[i].Title)}.mp3"), cancellationToken);
+                ReportProgress((i + 1) * 100 / articles.Count);
+            }
+        }
+        catch (Exception)
+        {
+            // A stopped or failed export leaves no half-filled folder behind.
+            Directory.Delete(folder, true);
+            throw;
         }
         return LocalizedStrings.Instance["SuccessConvertedPaperToAudio"];
     }

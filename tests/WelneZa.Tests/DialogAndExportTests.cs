@@ -69,10 +69,22 @@ public class DialogAndExportTests
             Assert.Equal((1, true), await RunToCompletion(failing));
             Assert.False(failing.IsExecuting);
 
+            // The issue export fails after making its folder and removes it, so a second one fails
+            // for the same reason (its first article was begun), not for an existing folder.
+            for (int run = 0; run < 2; run++)
+            {
+                var issueExport = new PaperAudioService(kioskStore, settingsStore);
+                var begun = new List<string>();
+                issueExport.ServiceProcessChanged += begun.Add;
+                Assert.Equal((1, true), await RunToCompletion(issueExport));
+                Assert.Single(begun);
+                Assert.Empty(Directory.GetFileSystemEntries(folder));
+            }
+
             var stopped = new PaperAudioService(kioskStore, settingsStore);
             Assert.Equal((1, true), await RunToCompletion(stopped, stopped.Stop));
             Assert.False(stopped.IsExecuting);
-            Assert.Empty(Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
+            Assert.Empty(Directory.GetFileSystemEntries(folder));
         }
         finally
         {

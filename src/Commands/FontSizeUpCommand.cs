@@ -31,7 +31,7 @@ namespace WelneZa.Commands {
     }
 
     public override void Execute(object parameter) {
-      _settingsStore.ArticleZoom += fontSizeStep;
+      _settingsStore.ArticleZoom = Math.Round(_settingsStore.ArticleZoom + fontSizeStep, 1);
     }
 
     private void OnArticlePropertyChanged(object sender, PropertyChangedEventArgs e) {

@@ -123,7 +123,8 @@ namespace WelneZa.Commands
         {
             if (string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.SelectedPaperIssue)) ||
                 string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.SelectedFavoritePaperIssue)) ||
-                string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.SelectedTabIndex)))
+                string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.SelectedTabIndex)) ||
+                string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.IsLoading)))
             {
                 OnCanExecuteChanged();
             }

@@ -41,15 +41,15 @@ namespace WelneZa.Commands
             int currentArticleIndex = articles.IndexOf(_articleBrowserViewModel.SelectedArticle);
             int currentSectionIndex = sections.IndexOf(_articleBrowserViewModel.SelectedSection);
 
-            // An article index of -1 (the selected article is not in the list) matches neither
-            // branch. Nothing happens in that case, even when CanExecute allowed the call.
+            // An article index of -1 (the selected article is not in the list, or the list is
+            // empty) steps back a section, as at the first article.
             if (currentArticleIndex > 0)
             {
                 _articleBrowserViewModel.SelectedArticle = articles[currentArticleIndex - 1];
                 _articleBrowserViewModel.WebBrowserIsFocused = true;
                 _articleBrowserViewModel.WebBrowserHeadingIsFocused = true;
             }
-            else if (currentArticleIndex == 0 && currentSectionIndex > 0)
+            else if (currentArticleIndex <= 0 && currentSectionIndex > 0)
             {
                 // Delegating reuses PreviousSectionCommand's own index check and its focus
                 // requests.

@@ -31,7 +31,7 @@ namespace WelneZa.Commands {
     public override void Execute(object parameter) {
       if (NarratorStartedByWelneZa) {
         try {
-          Process process = Process.GetProcessesByName("Narrator").FirstOrDefault();
+          using Process process = Process.GetProcessesByName("Narrator").FirstOrDefault();
           // Kills the first process named Narrator; if anything here throws, the flag and the
           // setting stay unchanged.
           process?.Kill();
@@ -40,9 +40,10 @@ namespace WelneZa.Commands {
         } catch (Exception) { }
       } else if (Process.GetProcessesByName("Narrator").Length == 0) {
         IntPtr wow64Value = IntPtr.Zero;
+        bool isRedirectionDisabled = false;
         try {
-          Wow64Interop.DisableWow64FSRedirection(ref wow64Value);
-          Process process = new() {
+          isRedirectionDisabled = Wow64Interop.DisableWow64FSRedirection(ref wow64Value);
+          using Process process = new() {
             StartInfo = {
             FileName = "Narrator.exe",
             UseShellExecute = true,
@@ -54,6 +55,8 @@ namespace WelneZa.Commands {
           _settingsStore.EnableWindowsNarrator = true;
         } catch (Exception ex) {
           MessageBox.Show("Could not start Narrator:\n" + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+        } finally {
+          if (isRedirectionDisabled) Wow64Interop.RevertWow64FSRedirection(wow64Value);
         }
       }
 

@@ -29,7 +29,7 @@ namespace WelneZa.Models
 
         public override int GetHashCode()
         {
-            return System.HashCode.Combine(Title, Author, Content);
+            return System.HashCode.Combine(Title, Author, Content?.Length);
         }
 
         public override string ToString()

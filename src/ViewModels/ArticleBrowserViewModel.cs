@@ -567,6 +567,7 @@ namespace WelneZa.ViewModels
 			// Dispose detaches from the stores, the theme service and the static SpeechAnnouncer,
 			// so their events no longer reach this instance.
 			_articleSpeechService.WordProgress -= OnSynthesizerWordProgress;
+			_articleSpeechService.SpeakCompleted -= OnSynthesizerCompleted;
 			_kioskStore.CurrentIssueChanged -= OnKioskCurrentIssueChanged;
 			_kioskStore.GetIssueExecuted -= OnKioskGetIssueExecuted;
 			_settingsStore.MarkSpeechOutputChanged -= OnMarkSpeechOutputChanged;
@@ -577,6 +578,9 @@ namespace WelneZa.ViewModels
 			_modalNavigationStore.CurrentViewModelChanged -= OnModalViewModelChanged;
 			_themeService.SystemThemeChanged -= OnSystemThemeChanged;
 			SpeechAnnouncer.IsImportantSpeaking -= OnIsImportantSpeaking;
+			// Reading stops with the view model, and its synthesizer is released.
+			_articleSpeechService.Reset();
+			_articleSpeechService.Synthesizer?.Dispose();
 
 			// Base dispose
 			base.Dispose();

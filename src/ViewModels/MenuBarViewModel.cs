@@ -104,13 +104,13 @@ namespace WelneZa.ViewModels
             get => _settingsStore.SplitVertically;
             // The two split properties are complements over one stored flag. Neither setter raises
             // a notification, so the view sees new values only when OnSplitScreenChanged runs.
-            set => _settingsStore.SplitVertically = true;
+            set => _settingsStore.SplitVertically = value;
         }
 
         public bool IsViewSplitHorizontally
         {
             get => !_settingsStore.SplitVertically;
-            set => _settingsStore.SplitVertically = false;
+            set => _settingsStore.SplitVertically = !value;
         }
 
         // Theme settings

@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
 using WelneZa.Models;
+using WelneZa.Resources;
 using WelneZa.Services;
 using WelneZa.Stores;
 using WelneZa.Util;
@@ -58,9 +59,9 @@ namespace WelneZa.Commands.Kiosk
                     }
                 }
 
-                // Reached only when the loop completes. An exception mid-loop, swallowed by the
-                // empty catch, keeps the issues already added but sets no current issue and plays
-                // no sound.
+                // Reached only when the loop completes. An exception mid-loop shows the warning
+                // below, keeps the issues already added but sets no current issue and plays no
+                // sound.
                 if (lastIssue is not null)
                 {
                     _kioskStore.CurrentIssue = lastIssue;
@@ -68,7 +69,10 @@ namespace WelneZa.Commands.Kiosk
                     SoundEffectPlayer.Instance.PlaySound(Sound.Confirm);
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                MessageBox.Show(LocalizedStrings.Instance["ExceptionHttpGetIssue"], LocalizedStrings.Instance["MessageBoxTitleWarning"]);
+            }
             finally
             {
                 _kioskBrowserViewModel.IsLoading = false;

@@ -18,6 +18,7 @@ namespace WelneZa.Components {
 
     private void KioskBrowserLoaded(object sender, RoutedEventArgs e) {
       _viewModel = DataContext as KioskBrowserViewModel;
+      Window.GetWindow(this).Closing -= MainWindowClosing;
       Window.GetWindow(this).Closing += MainWindowClosing;
     }
 

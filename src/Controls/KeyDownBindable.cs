@@ -19,20 +19,23 @@ namespace WelneZa.Controls
         }
 
         /// <summary>
-        /// Each change subscribes a new handler that uses the value from that change; a value that
-        /// is not a command, such as null, makes that handler do nothing.
+        /// The element keeps one handler, which runs the command bound now; a value that is not a
+        /// command, such as null, makes it do nothing.
         /// </summary>
         private static void OnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is UIElement ele)
             {
-                ele.KeyDown += (s, args) =>
-                {
-                    if (e.NewValue is ICommand command && command.CanExecute(args))
-                    {
-                        command.Execute(args);
-                    }
-                };
+                ele.KeyDown -= OnKeyDown;
+                ele.KeyDown += OnKeyDown;
+            }
+        }
+
+        private static void OnKeyDown(object s, KeyEventArgs args)
+        {
+            if (((UIElement)s).GetValue(CommandProperty) is ICommand command && command.CanExecute(args))
+            {
+                command.Execute(args);
             }
         }
     }

@@ -45,8 +45,9 @@ namespace WelneZa.Controls
                 await System.Threading.Tasks.Task.Delay(5000);
 
                 // Hidden, unlike Collapsed, keeps the block's layout space, so surrounding content
-                // does not shift.
-                txtBlock.Visibility = Visibility.Hidden;
+                // does not shift. A newer text keeps the block shown for its own five seconds.
+                if (Equals(GetLiveText(txtBlock), e.NewValue))
+                    txtBlock.Visibility = Visibility.Hidden;
             }
         }
 

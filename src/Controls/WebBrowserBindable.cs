@@ -364,9 +364,10 @@ namespace WelneZa.Controls
             var doc = (HTMLDocument)webBrowser.Document;
             doc?.parentWindow?.execScript(script);
 
-            // force a redraw
+            // force a redraw, keeping the visibility that IsVisible set
+            var visibility = webBrowser.Visibility;
             webBrowser.Visibility = Visibility.Hidden;
-            webBrowser.Visibility = Visibility.Visible;
+            webBrowser.Visibility = visibility;
         }
 
         /// <summary>
@@ -458,20 +459,22 @@ namespace WelneZa.Controls
         public static void SetKeyDownCommand(DependencyObject obj, ICommand value) => obj.SetValue(KeyDownCommandProperty, value);
 
         /// <summary>
-        /// Each change subscribes a new PreviewKeyDown handler that keeps the command from that
-        /// change, and handlers from earlier changes stay subscribed. The KeyEventArgs are passed
-        /// as the parameter to both CanExecute and Execute.
+        /// The browser keeps one PreviewKeyDown handler, which runs the command bound now. The
+        /// KeyEventArgs are passed as the parameter to both CanExecute and Execute.
         /// </summary>
         private static void OnKeyDownCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is WebBrowser wb)
             {
-                wb.PreviewKeyDown += (s, args) =>
-                {
-                    if (e.NewValue is ICommand command && command.CanExecute(args))
-                        command.Execute(args);
-                };
+                wb.PreviewKeyDown -= OnPreviewKeyDown;
+                wb.PreviewKeyDown += OnPreviewKeyDown;
             }
+        }
+
+        private static void OnPreviewKeyDown(object s, KeyEventArgs args)
+        {
+            if (GetKeyDownCommand((DependencyObject)s) is ICommand command && command.CanExecute(args))
+                command.Execute(args);
         }
 
         public static readonly DependencyProperty IsVisibleProperty =

@@ -10,6 +10,7 @@ using WelneZa.Themes;
 using WelneZa.Util;
 using Microsoft.Web.WebView2.Wpf;
 using System;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows;
@@ -27,10 +28,10 @@ namespace WelneZa.Controls
         public static void SetWebViewContent(DependencyObject obj, string value) => obj.SetValue(WebViewContentProperty, value);
 
         /// <summary>
-        /// Static, so it is shared by every WebView2 in the process: only the first content change
-        /// on any control navigates to the base document.
+        /// One entry per control: its first content change navigates to the base document, and
+        /// every change waits for that page to load.
         /// </summary>
-        private static bool isBaseDocumentSet = false;
+        private static readonly ConditionalWeakTable<WebView2, Task> baseDocumentLoads = new();
 
         /// <summary>
         /// The empty element with id content is the only part later changes touch. aria-live=polite
@@ -48,8 +49,8 @@ namespace WelneZa.Controls
             </html>";
 
         /// <summary>
-        /// Order matters: the core must exist before NavigateToString, and the base page is
-        /// requested before the script that fills its content element.
+        /// Order matters: the core must exist before NavigateToString, and the base page has
+        /// loaded before the script that fills its content element.
         /// </summary>
         private static async void OnWebViewContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -60,11 +61,14 @@ namespace WelneZa.Controls
                 await webView2.EnsureCoreWebView2Async();
             }
 
-            if (!isBaseDocumentSet)
+            if (!baseDocumentLoads.TryGetValue(webView2, out Task baseDocumentLoaded))
             {
+                var loaded = new TaskCompletionSource();
+                ExecuteAfterWebViewLoaded(webView2, () => { loaded.SetResult(); return Task.CompletedTask; });
                 webView2.NavigateToString(baseDocument);
-                isBaseDocumentSet = true;
+                baseDocumentLoads.Add(webView2, baseDocumentLoaded = loaded.Task);
             }
+            await baseDocumentLoaded;
 
             var content = (string)e.NewValue;
 
@@ -194,11 +198,11 @@ namespace WelneZa.Controls
         public static void SetIsFocused(DependencyObject obj, bool value) => obj.SetValue(IsFocusedProperty, value);
 
         /// <summary>
-        /// Runs on any change, including a switch to false.
+        /// Only a switch to true moves the focus.
         /// </summary>
         private static async void OnIsFocusedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is WebView2 wv)
+            if (d is WebView2 wv && (bool)e.NewValue)
             {
                 if (wv.CoreWebView2 == null)
                 {

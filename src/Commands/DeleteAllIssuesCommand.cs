@@ -25,7 +25,7 @@ namespace WelneZa.Commands
             _kioskStore = kioskStore;
             _settingsStore = settingsStore;
 
-            _kioskBrowserViewModel.PropertyChanged += OnHomePropertyChanged;
+            _kioskBrowserViewModel.PropertyChanged += OnKioskBrowserPropertyChanged;
         }
 
         public override bool CanExecute(object parameter)
@@ -54,7 +54,7 @@ namespace WelneZa.Commands
             }
         }
 
-        private void OnHomePropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void OnKioskBrowserPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.IssuesIsEmpty)))
             {

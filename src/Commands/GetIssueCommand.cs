@@ -25,10 +25,9 @@ namespace WelneZa.Commands
         private readonly SettingsStore _settingsStore;
         private readonly IApiService _apiService;
         /// <summary>
-        /// This field is never assigned, so it keeps the int default of 0. Tab index 0 therefore
-        /// means the offer tab, and every other index means the favourites tab.
+        /// Tab index 0 is the offer tab; every other index means the favourites tab.
         /// </summary>
-        private readonly int offerTabIndex;
+        private const int OfferTabIndex = 0;
 
         public GetIssueCommand(
             KioskBrowserViewModel kioskBrowserViewModel,
@@ -41,7 +40,7 @@ namespace WelneZa.Commands
             _settingsStore = settingsStore;
             _apiService = apiService;
 
-            _kioskBrowserViewModel.PropertyChanged += OnHomePropertyChanged;
+            _kioskBrowserViewModel.PropertyChanged += OnKioskBrowserPropertyChanged;
         }
 
         public override bool CanExecute(object parameter)
@@ -51,7 +50,7 @@ namespace WelneZa.Commands
             // For example, SelectedTabIndex 0 checks SelectedPaperIssue, while 1 or 2 check
             // SelectedFavoritePaperIssue. The command is also disabled while IsLoading is true or
             // a run is in progress.
-            if (_kioskBrowserViewModel.SelectedTabIndex == offerTabIndex)
+            if (_kioskBrowserViewModel.SelectedTabIndex == OfferTabIndex)
             {
                 isValidPaperIssue = _kioskBrowserViewModel.SelectedPaperIssue != null;
             }
@@ -70,7 +69,7 @@ namespace WelneZa.Commands
             PaperViewModel selectedPaper = _kioskBrowserViewModel.SelectedFavoritePaper;
             PaperIssue selectedIssue = _kioskBrowserViewModel.SelectedFavoritePaperIssue;
 
-            if (_kioskBrowserViewModel.SelectedTabIndex == offerTabIndex)
+            if (_kioskBrowserViewModel.SelectedTabIndex == OfferTabIndex)
             {
                 selectedPaper = _kioskBrowserViewModel.SelectedPaper;
                 selectedIssue = _kioskBrowserViewModel.SelectedPaperIssue;
@@ -119,7 +118,7 @@ namespace WelneZa.Commands
             catch (Exception) { }
         }
 
-        private void OnHomePropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void OnKioskBrowserPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.SelectedPaperIssue)) ||
                 string.Equals(e.PropertyName, nameof(KioskBrowserViewModel.SelectedFavoritePaperIssue)) ||

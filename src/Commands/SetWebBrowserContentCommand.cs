@@ -50,10 +50,10 @@ namespace WelneZa.Commands {
         string articleContent = _articleBrowserViewModel.SelectedArticle.Content;
         _articleBrowserViewModel.WebBrowserBody = GetHtmlTemplate(content + Environment.NewLine + articleContent);
       } else {
-        string latch = LocalizedStrings.Instance["LabelWebBrowserArticle"];
+        string articleHeading = LocalizedStrings.Instance["LabelWebBrowserArticle"];
         string welcomeText = LocalizedStrings.Instance["WebBrowserWelcomeText"];
         string content =
-          "<h1>" + latch + ".</h1>" + Environment.NewLine +
+          "<h1>" + articleHeading + ".</h1>" + Environment.NewLine +
           "<p>" + welcomeText + "</p>";
 
         _articleBrowserViewModel.WebBrowserBody = content;

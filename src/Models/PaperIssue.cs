@@ -32,7 +32,7 @@ namespace WelneZa.Models
                     // never set.
                     LastUpdate = DateTime.ParseExact(value, _apiDateFormat, System.Globalization.CultureInfo.InvariantCulture);
                 }
-                catch (FormatException e) { } // API sends different date formats
+                catch (FormatException) { } // API sends different date formats
             }
         }
 

@@ -8,9 +8,10 @@ using WelneZa.Resources;
 namespace WelneZa.Services;
 
 /// <summary>
-/// A long task that a dialog shows: Start runs the work on a worker thread and raises the events on
-/// the thread that started it. Every run ends with exactly one ServiceCompleted, also one that
-/// failed or was stopped; then a message tells how it went, except after a stop.
+/// A long task that a dialog shows: Start runs the work on a worker thread, which reports progress,
+/// and raises ServiceStarted and ServiceCompleted on the thread that started it. Every run ends
+/// with exactly one ServiceCompleted, also one that failed or was stopped; then a message tells how
+/// it went, except after a stop.
 /// </summary>
 public abstract class ForegroundServiceBase : IForegroundService
 {

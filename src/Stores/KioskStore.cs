@@ -111,15 +111,12 @@ namespace WelneZa.Stores
             IEnumerable<Issue> issues = _kiosk.GetIssues();
             IEnumerable<Announcement> readAnnouncements = _kiosk.GetAnnouncements();
 
-            // InitializeFavorites
             _favorites.Clear();
             _favorites.AddRange(favorites);
 
-            // InitializeIssues
             _issues.Clear();
             _issues.AddRange(issues);
 
-            // MarkedAllAnnouncementAsReadAnnouncements
             _readAnnouncements.Clear();
             _readAnnouncements.AddRange(readAnnouncements);
         }
@@ -138,7 +135,7 @@ namespace WelneZa.Stores
         /// <summary>
         /// These methods change no state; with no handler attached they do nothing.
         /// </summary>
-        public void OnMoveFromArticleToKioskExecuted()
+        public void InvokeMoveFromArticleToKioskExecuted()
         {
             MoveFromArticleToKioskExecuted?.Invoke();
         }

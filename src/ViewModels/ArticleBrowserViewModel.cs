@@ -643,7 +643,7 @@ namespace WelneZa.ViewModels
 		{
 			// The isSpeaking flag from the announcer is boxed and passed as the command parameter.
 			// When CanExecute refuses, the event is dropped.
-			if(FreezeArticleCommand.CanExecute(null)) FreezeArticleCommand.Execute((object) isSpeaking);
+			if(FreezeArticleCommand.CanExecute(null)) FreezeArticleCommand.Execute(isSpeaking);
 		}
 
 		/// <summary>
@@ -688,7 +688,7 @@ namespace WelneZa.ViewModels
 		}
 
 		/// <summary>
-		/// Event for handle "OnModalViewModelChanged" of "ModalNavigationStore"
+		/// Event for handle "CurrentViewModelChanged" of "ModalNavigationStore"
 		/// </summary>
 		private void OnModalViewModelChanged()
 		{
@@ -721,7 +721,7 @@ namespace WelneZa.ViewModels
 		}
 
 		/// <summary>
-		/// "ArticleSpeechService" method "OnWordProgress"
+		/// Event for handle "WordProgress" of "ArticleSpeechService"
 		/// </summary>
 		private void OnSynthesizerWordProgress(object sender, int pos)
 		{
@@ -731,7 +731,7 @@ namespace WelneZa.ViewModels
 		}
 
 		/// <summary>
-		/// "ArticleSpeechService" method "OnSynthStateChanged"
+		/// Event for handle "SynthStateChanged" of "ArticleSpeechService"
 		/// </summary>
 		private void OnSynthesizerStateChanged(object sender, SynthesizerState e)
 		{
@@ -746,7 +746,7 @@ namespace WelneZa.ViewModels
 		}
 
 		/// <summary>
-		/// "ArticleSpeechService" method "OnSpeakCompleted"
+		/// Event for handle "SpeakCompleted" of "ArticleSpeechService"
 		/// </summary>
 		private void OnSynthesizerCompleted()
 		{

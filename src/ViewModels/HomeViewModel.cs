@@ -6,7 +6,7 @@
 namespace WelneZa.ViewModels
 {
 	/// <summary>
-	/// ViewModel for "IssueBrowserView"
+	/// ViewModel for "HomeView"
 	/// </summary>
 	public class HomeViewModel : ViewModelBase
 	{

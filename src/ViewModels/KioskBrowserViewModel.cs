@@ -402,7 +402,7 @@ namespace WelneZa.ViewModels
             LoadKioskCommand = new LoadKioskCommand(this, kioskStore, userStore);
             GetIssueCommand = new GetIssueCommand(this, kioskStore, settingsStore, apiService);
             GetPapersCommand = new GetPapersCommand(this, kioskStore, userStore, apiService);
-            GetAllFavoriteIssuesCommand = new Commands.Kiosk.GetAllFavoriteIssuesCommand(this, kioskStore, apiService);
+            GetAllFavoriteIssuesCommand = new GetAllFavoriteIssuesCommand(this, kioskStore, apiService);
             DeleteIssueCommand = new DeleteIssueCommand(this, kioskStore, settingsStore);
             AddFavoritePaperCommand = new AddFavoritePaperCommand(this, kioskStore, settingsStore);
             RemoveFavoritePaperCommand = new DeleteFavoritePaperCommand(this, kioskStore, settingsStore);

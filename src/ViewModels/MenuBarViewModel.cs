@@ -120,25 +120,25 @@ namespace WelneZa.ViewModels
             // at a time. Setting a flag to false does nothing, and setting it true runs
             // SetThemeCommand with that theme. The check marks update only when
             // SelectedThemeChanged reaches OnSelectedThemeChanged.
-            get => _selectedTheme == Theme.Light;
+            get => SelectedTheme == Theme.Light;
             set { if (value) SetThemeCommand.Execute(Theme.Light); }
         }
 
         public bool IsSelectedThemeDark
         {
-            get => _selectedTheme == Theme.Dark;
+            get => SelectedTheme == Theme.Dark;
             set { if (value) SetThemeCommand.Execute(Theme.Dark); }
         }
 
         public bool IsSelectedThemeSystem
         {
-            get => _selectedTheme == Theme.System;
+            get => SelectedTheme == Theme.System;
             set { if (value) SetThemeCommand.Execute(Theme.System); }
         }
 
         public bool IsSelectedThemeHighContrast
         {
-            get => _selectedTheme == Theme.HighContrast;
+            get => SelectedTheme == Theme.HighContrast;
             set { if (value) SetThemeCommand.Execute(Theme.HighContrast); }
         }
 
@@ -146,7 +146,7 @@ namespace WelneZa.ViewModels
         /// SelectedTheme is cast straight to Theme with no range check. A stored number outside the
         /// four listed values therefore makes all four flags false.
         /// </summary>
-        private Theme _selectedTheme => (Theme)_settingsStore.SelectedTheme;
+        private Theme SelectedTheme => (Theme)_settingsStore.SelectedTheme;
 
         // Modals
         public bool ModalIsOpen => _modalNavigationStore.IsOpen;
@@ -247,7 +247,7 @@ namespace WelneZa.ViewModels
             ClearFavoritePapersCommand = new DeleteAllFavoritePapersCommand(kioskBrowserViewModel, kioskStore);
             FontSizeUpCommand = new FontSizeUpCommand(articleBrowserViewModel, settingsStore);
             FontSizeDownCommand = new FontSizeDownCommand(articleBrowserViewModel, settingsStore);
-            SetThemeCommand = new Commands.Settings.SetThemeCommand(themeService);
+            SetThemeCommand = new SetThemeCommand(themeService);
             FocusOnElementCommand = new FocusOnElementCommand(kioskBrowserViewModel, articleBrowserViewModel);
             // Login, both settings dialogs, shortcuts and about are all NavigateCommand; they
             // differ only by navigation service.
@@ -258,7 +258,7 @@ namespace WelneZa.ViewModels
             OpenAudioFolderDialogCommand = new SetAudioOutputFolderCommand(settingsStore);
             // Both narrator toggles and the coordinator receive this view model as well as the
             // settings store.
-            StartOrStopInternalNarratorCommand = new Commands.Settings.StartOrStopInternalNarratorCommand(this, settingsStore);
+            StartOrStopInternalNarratorCommand = new StartOrStopInternalNarratorCommand(this, settingsStore);
             StartOrStopWindowsNarratorCommand = new StartOrStopWindowsNarratorCommand(this, settingsStore);
             // This command is run only from Dispose, and only when the flag there allows it.
             DisposeWindowsNarratorCommand = new DisposeWindowsNarratorCommand();

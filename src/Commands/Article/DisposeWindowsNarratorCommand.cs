@@ -17,8 +17,7 @@ namespace WelneZa.Commands.Article
         {
             try
             {
-                var firstOrDefault = Process.GetProcessesByName("Narrator")?.FirstOrDefault();
-                firstOrDefault?.Kill();
+                Process.GetProcessesByName("Narrator").FirstOrDefault()?.Kill();
             }
             // If the Windows Narrator is already dead guess there is no need to handle an exception
             catch (Exception){ }

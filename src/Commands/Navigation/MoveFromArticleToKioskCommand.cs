@@ -1,6 +1,6 @@
 /*
  * Hands the move from the article view back to the kiosk to the kiosk store's
- * OnMoveFromArticleToKioskExecuted, ignoring the parameter.
+ * InvokeMoveFromArticleToKioskExecuted, ignoring the parameter.
  */
 using WelneZa.Stores;
 
@@ -17,7 +17,7 @@ namespace WelneZa.Commands.Navigation
 
         public override void Execute(object parameter)
         {
-            _kioskStore.OnMoveFromArticleToKioskExecuted();
+            _kioskStore.InvokeMoveFromArticleToKioskExecuted();
         }
     }
 }

@@ -2,8 +2,6 @@
  * Applies a theme through the theme service when the parameter is a Themes.Theme value; any other
  * parameter, null included, is ignored.
  */
-using WelneZa.Services.Firebase;
-using WelneZa.Stores;
 using WelneZa.Util;
 
 namespace WelneZa.Commands.Settings
@@ -19,14 +17,8 @@ namespace WelneZa.Commands.Settings
 
         public override void Execute(object parameter)
         {
-            Themes.Theme theme;
-
-            if (parameter is Themes.Theme)
-                theme = (Themes.Theme)parameter;
-            else
-                return;
-
-            _themeService.ApplyTheme(theme);
+            if (parameter is Themes.Theme theme)
+                _themeService.ApplyTheme(theme);
         }
     }
 }

@@ -38,16 +38,12 @@ namespace WelneZa.Commands.Speech
 
         public override void Execute(object parameter)
         {
-            bool actionInt;
-
             // True calls Freeze and false calls UnFreeze. Any non-bool parameter, null included,
             // does nothing.
-            if (parameter is bool)
-                actionInt = (bool)parameter;
-            else
+            if (parameter is not bool freeze)
                 return;
 
-            if (actionInt)
+            if (freeze)
                 _articleSpeechService.Freeze();
             else
                 _articleSpeechService.UnFreeze();

@@ -27,10 +27,7 @@ namespace WelneZa.Commands.Speech
 
         public override void Execute(object parameter)
         {
-            int voiceIndex;
-            if (parameter is int)
-                voiceIndex = (int)parameter;
-            else
+            if (parameter is not int voiceIndex)
                 return;
 
             try

@@ -24,18 +24,17 @@ namespace WelneZa.Commands.Speech
         public override void Execute(object parameter)
         {
             // Anything other than KeyEventArgs is ignored. The modifier test needs Control alone,
-            // so Control with Shift does nothing. A key whose enum value is 36 gives voice index
-            // 2.
+            // so Control with Shift does nothing. Ctrl+2 gives voice index 2.
             if (parameter is not KeyEventArgs e) return;
 
             // Check if the control key has been pressed
             if (Keyboard.Modifiers == ModifierKeys.Control)
             {
                 // Check if this combination of keys is allowed
-                if ((int)e.Key >= 34 && (int)e.Key <= 43)
+                if (e.Key >= Key.D0 && e.Key <= Key.D9)
                 {
                     // Get the voice number
-                    var voiceNumber = (int)e.Key - 34;
+                    var voiceNumber = e.Key - Key.D0;
                     // Then we need to try and play the voice given a certain voice number
                     if (_mainViewModel.SelectVoiceNameCommand.CanExecute(voiceNumber))
                         _mainViewModel.SelectVoiceNameCommand.Execute(voiceNumber);

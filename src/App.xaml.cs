@@ -1,6 +1,6 @@
 /*
- * Starts the program: builds the stores, the services and the view models once each, applies the
- * stored theme and shows the main window with the layout holding the home view. On exit the
+ * Starts the program: builds the stores, the services and the main view models once each, applies
+ * the stored theme and shows the main window with the layout holding the home view. On exit the
  * current view model is disposed, which stops a Narrator the program started.
  */
 using System.Configuration;

@@ -196,7 +196,7 @@ namespace WelneZa.Controls
 
         public static readonly DependencyProperty IsHeadingFocusedProperty =
             DependencyProperty.RegisterAttached("IsHeadingFocused", typeof(bool), typeof(WebBrowserBindable),
-                new PropertyMetadata(false, OnSelectedElementChanged));
+                new PropertyMetadata(false, OnIsHeadingFocusedChanged));
 
         public static bool GetIsHeadingFocused(DependencyObject obj) =>
             (bool)obj.GetValue(IsHeadingFocusedProperty);
@@ -204,7 +204,7 @@ namespace WelneZa.Controls
         public static void SetIsHeadingFocused(DependencyObject obj, bool value) =>
             obj.SetValue(IsHeadingFocusedProperty, value);
 
-        private static async void OnSelectedElementChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
+        private static async void OnIsHeadingFocusedChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             if (obj is not WebBrowser webBrowser)
             {
@@ -255,10 +255,10 @@ namespace WelneZa.Controls
         }
 
         /// <summary>
-        /// Holds a Theme enum value stored as an int, with 0 as the default.
+        /// Holds a Theme enum value stored as an int, with Theme.System as the default.
         /// </summary>
         public static readonly DependencyProperty ThemeProperty =
-            DependencyProperty.RegisterAttached("Theme", typeof(int), typeof(WebBrowserBindable), new PropertyMetadata(0, OnThemeChanged));
+            DependencyProperty.RegisterAttached("Theme", typeof(int), typeof(WebBrowserBindable), new PropertyMetadata((int)Theme.System, OnThemeChanged));
 
         public static int GetTheme(DependencyObject obj) => (int)obj.GetValue(ThemeProperty);
 
@@ -324,31 +324,31 @@ namespace WelneZa.Controls
                 theme = ThemeService.IsSystemDarkMode() ? Theme.Dark : Theme.Light;
             }
 
-            string biColor, backgroundColor;
+            string textColor, backgroundColor;
 
             // Any value outside the named cases gets the same colours as Light.
             switch (theme)
             {
                 case Theme.HighContrast:
-                    biColor = "#fff";
+                    textColor = "#fff";
                     backgroundColor = "#000";
 
                     break;
 
                 case Theme.Dark:
-                    biColor = "#fff";
+                    textColor = "#fff";
                     backgroundColor = "#242424";
 
                     break;
 
                 case Theme.Light:
-                    biColor = "#121212";
+                    textColor = "#121212";
                     backgroundColor = "#fefefe";
 
                     break;
 
                 default:
-                    biColor = "#121212";
+                    textColor = "#121212";
                     backgroundColor = "#fefefe";
 
                     break;
@@ -358,7 +358,7 @@ namespace WelneZa.Controls
             // background rules the background fills the whole canvas.
             var script = @"
                 document.documentElement.style.backgroundColor = '" + backgroundColor + @"';
-                document.documentElement.style.color = '" + biColor + @"';
+                document.documentElement.style.color = '" + textColor + @"';
             ";
 
             var doc = (HTMLDocument)webBrowser.Document;

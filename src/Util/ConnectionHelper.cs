@@ -10,9 +10,9 @@ namespace WelneZa.Util
         {
             // Throws NullReferenceException if name has no entry in the configuration file.
             string connectionString = ConfigurationManager.ConnectionStrings[name].ConnectionString;
-            string appataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             string appFolder = "E-Kiosk";
-            string dataPath = Path.Combine(appataPath, appFolder);
+            string dataPath = Path.Combine(appDataPath, appFolder);
             // |DataDirectory| becomes the E-Kiosk folder under ApplicationData. The folder is
             // created if missing so the database file can be opened.
             string ConnectionString = connectionString.Replace("|DataDirectory|", dataPath);

@@ -72,12 +72,6 @@ namespace WelneZa.Util
                     synthesizer.SpeakAsyncCancelAll();
                 }
 
-                // Generate SSML
-                PromptBuilder promptBuilder = new PromptBuilder();
-                promptBuilder.StartVoice(synthesizer.Voice);
-                promptBuilder.AppendText(text);
-                promptBuilder.EndVoice();
-
                 synthesizer.SpeakAsync(text);
             }
             catch (ArgumentException) { }

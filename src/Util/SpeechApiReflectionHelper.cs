@@ -13,7 +13,7 @@ namespace WelneZa.Util
     /// </summary>
     public static class SpeechApiReflectionHelper
     {
-        private const BindingFlags Internal = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+        private const BindingFlags AllMembers = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
         private const string OneCoreVoices = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Speech_OneCore\Voices";
 
         /// <summary>
@@ -27,20 +27,20 @@ namespace WelneZa.Util
             {
                 Assembly speech = typeof(SpeechSynthesizer).Assembly;
                 synthesizer.GetInstalledVoices();
-                object voiceSynthesis = typeof(SpeechSynthesizer).GetProperty("VoiceSynthesizer", Internal).GetValue(synthesizer);
-                var installedVoices = (IList)voiceSynthesis.GetType().GetField("_installedVoices", Internal).GetValue(voiceSynthesis);
+                object voiceSynthesis = typeof(SpeechSynthesizer).GetProperty("VoiceSynthesizer", AllMembers).GetValue(synthesizer);
+                var installedVoices = (IList)voiceSynthesis.GetType().GetField("_installedVoices", AllMembers).GetValue(voiceSynthesis);
 
                 Type categoryType = speech.GetType("System.Speech.Internal.ObjectTokens.ObjectTokenCategory");
-                using var category = (IDisposable)categoryType.GetMethod("Create", Internal).Invoke(null, new object[] { OneCoreVoices });
-                var tokens = (IEnumerable)categoryType.GetMethod("FindMatchingTokens", Internal).Invoke(category, new object[] { null, null });
+                using var category = (IDisposable)categoryType.GetMethod("Create", AllMembers).Invoke(null, new object[] { OneCoreVoices });
+                var tokens = (IEnumerable)categoryType.GetMethod("FindMatchingTokens", AllMembers).Invoke(category, new object[] { null, null });
 
                 foreach (object token in tokens)
                 {
                     try
                     {
-                        var voiceInfo = (VoiceInfo)Activator.CreateInstance(typeof(VoiceInfo), Internal, null, new[] { token }, null);
+                        var voiceInfo = (VoiceInfo)Activator.CreateInstance(typeof(VoiceInfo), AllMembers, null, new[] { token }, null);
                         if (installedVoices.Cast<InstalledVoice>().Any(v => v.VoiceInfo.Name == voiceInfo.Name)) continue;
-                        installedVoices.Add(Activator.CreateInstance(typeof(InstalledVoice), Internal, null, new[] { voiceSynthesis, voiceInfo }, null));
+                        installedVoices.Add(Activator.CreateInstance(typeof(InstalledVoice), AllMembers, null, new[] { voiceSynthesis, voiceInfo }, null));
                     }
                     catch (Exception) { }
                 }
